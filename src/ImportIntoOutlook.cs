@@ -13,6 +13,7 @@ using Aspose.Email.Storage.Pst;
 using Aspose.Email.Storage.Mbox;
 using Aspose.Email.Mapi;
 using BrightIdeasSoftware;
+using LumiSoft.Net.Mime;
 using Redemption;
 using vsoftware_comman_api;
 using MailMessage = Aspose.Email.MailMessage;
@@ -2441,6 +2442,7 @@ namespace talnoZa
         {
             if (radioButton2.Checked)
             {
+                radioButton1.Checked = false;
                 buttonSelectPST.Enabled = true;
                 buttonCreatePST.Enabled = true;
                 importUsingProfile = false;
@@ -2472,6 +2474,7 @@ namespace talnoZa
         {
             if (radioButton1.Checked)
             {
+                radioButton2.Checked = false;
                 importUsingProfile = true;
                 buttonCreateDataFile.Enabled = true;
                 comboBox1.Enabled = true;
