@@ -1069,6 +1069,7 @@ namespace talnoZa
             }
             else
             {
+                _tempPSTStore = null;
                 try
                 {
                     if (!String.IsNullOrEmpty(ProfileName))
