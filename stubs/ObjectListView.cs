@@ -19,9 +19,13 @@ namespace BrightIdeasSoftware
 
         public ObjectListView()
         {
-            RetrieveVirtualItem += (sender, e) => e.Item = new ListViewItem(Columns.Cast<OLVColumn>()
-                .Select(c => System.Convert.ToString(objects[e.ItemIndex].GetType().GetProperty(c.AspectName)?.GetValue(objects[e.ItemIndex], null)))
-                .ToArray());
+            RetrieveVirtualItem += (sender, e) =>
+            {
+                object model = objects[e.ItemIndex];
+                e.Item = new ListViewItem(Columns.Cast<OLVColumn>()
+                    .Select(c => System.Convert.ToString(model.GetType().GetProperty(c.AspectName)?.GetValue(model, null)))
+                    .ToArray());
+            };
         }
 
         public List<OLVColumn> AllColumns { get; } = new List<OLVColumn>();

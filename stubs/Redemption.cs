@@ -80,11 +80,9 @@ namespace Redemption
             string folder = Path.Combine(ProfilesFolder, name);
             string storesFile = Path.Combine(folder, "stores.txt");
             Stores = new RDOStores(storesFile);
-            foreach (string line in File.Exists(storesFile) ? File.ReadAllLines(storesFile) : new string[0])
+            foreach (string line in File.Exists(storesFile) ? File.ReadAllLines(storesFile).Select(l => l.Trim()).Where(l => l.Length > 0) : new string[0])
             {
-                if (line.Trim().Length == 0)
-                    continue;
-                string path = Path.Combine(folder, line.Trim());
+                string path = Path.Combine(folder, line);
                 if (!File.Exists(path))
                     PersonalStorage.Create(path, FileFormatVersion.Unicode).Dispose();
                 Stores.Add(new RDOStore(path));
