@@ -1536,14 +1536,13 @@ namespace talnoZa
                                                                     var temp = count;
                                                                     count = temp + 1;
                                                                     totalProcessing += 1;
-                                                                    tempLog.saved_message_count = count;
                                                                     if (cancel_process)
                                                                         break;
 
                                                                     // Any edition other than "Full" stops after 30
                                                                     // messages per folder. The count is raised before
-                                                                    // this check, so the 31st file triggers the break
-                                                                    // and is never imported.
+                                                                    // this check, so the 31st file triggers the break,
+                                                                    // is never imported and is not counted as saved.
                                                                     if (this.SoftwareAs != "Full")
                                                                     {
                                                                         if (count > 30)
@@ -1551,6 +1550,7 @@ namespace talnoZa
                                                                             break;
                                                                         }
                                                                     }
+                                                                    tempLog.saved_message_count = count;
                                                                     string szSubject = "";
                                                                     if (destinationFolder != null)
                                                                     {

@@ -228,7 +228,7 @@ namespace Tests
                 Assert.DoesNotContain(Ui.Entries(pst), e => e.StartsWith("Spam"));
                 ListView log = Ui.Get<ListView>(dialog, "fastObjectListView1");
                 Assert.Equal(2, log.Items.Count);
-                Assert.Equal(new[] { "Maildir", "31" }, Cells(log, 0).Take(2));
+                Assert.Equal(new[] { "Maildir", "31", "30" }, Cells(log, 0));
                 Assert.Equal(new[] { @"\\Inbox\Work", "2", "2" }, Cells(log, 1));
                 Assert.Equal("File Conversion process has been completed", Ui.Get<Label>(dialog, "prStatus").Text);
                 dialog.Close();
@@ -284,6 +284,7 @@ namespace Tests
                     Assert.Equal(0, answerer.Saw("File Conversion process has been completed"));
                 }
                 Assert.InRange(Messages(pst, "Maildir").Length, seen, seen + 1);
+                Assert.Equal(Messages(pst, "Maildir").Length, int.Parse(Cells(log, 0)[2]));
             }
         }
 
