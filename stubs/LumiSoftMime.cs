@@ -206,16 +206,17 @@ namespace LumiSoft.Net.Mime
                 entity.ContentTransferEncoding = part.ContentTransferEncoding == ContentEncoding.Base64 ? ContentTransferEncoding_enum.Base64
                     : part.ContentTransferEncoding == ContentEncoding.QuotedPrintable ? ContentTransferEncoding_enum.QuotedPrintable
                     : ContentTransferEncoding_enum.NotSpecified;
-            using (MemoryStream data = new MemoryStream())
-            {
-                if (part == null)
-                    ((MessagePart)source).Message.WriteTo(data);
-                else
-                    part.Content?.DecodeTo(data);
-                entity.Data = data.ToArray();
-            }
             if (source is TextPart)
                 entity.DataText = ((TextPart)source).Text;
+            else
+                using (MemoryStream data = new MemoryStream())
+                {
+                    if (part == null)
+                        ((MessagePart)source).Message.WriteTo(data);
+                    else
+                        part.Content?.DecodeTo(data);
+                    entity.Data = data.ToArray();
+                }
             return entity;
         }
 
