@@ -295,10 +295,9 @@ namespace talnoZa
         {
             try
             {
-                // Every doubled backslash is removed outright, not collapsed, so "a\\b" becomes
-                // "ab".
+                // Every doubled backslash is collapsed, so "a\\b" becomes "a\b".
                 while (FolderPath.Contains("\\\\"))
-                    FolderPath = FolderPath.Replace("\\\\", "");
+                    FolderPath = FolderPath.Replace("\\\\", "\\");
 
                 var pathArray = FolderPath.Split(Path.DirectorySeparatorChar);
                 FolderInfo fd = pst.RootFolder;
@@ -346,7 +345,7 @@ namespace talnoZa
         private string AddFolder(string folderPath,string FolderType)
         {
             while (folderPath.Contains("\\\\"))
-                folderPath = folderPath.Replace("\\\\", "");
+                folderPath = folderPath.Replace("\\\\", "\\");
 
             var pathArray = folderPath.Split(Path.DirectorySeparatorChar);
 
@@ -1036,9 +1035,9 @@ namespace talnoZa
         /// </summary>
         private bool DestinationSessionLogon()
         {
-            destinationOutlookSession = RedemptionLoader.new_RDOSession();
-            if (destinationOutlookSession.LoggedOn)
+            if (destinationOutlookSession != null && destinationOutlookSession.LoggedOn)
                 destinationOutlookSession.Logoff();
+            destinationOutlookSession = RedemptionLoader.new_RDOSession();
 
             // The check runs before either mode, so even the PST mode needs at least one Outlook
             // profile on the machine.
@@ -1164,11 +1163,11 @@ namespace talnoZa
                                             destinationOutlookSession.GetDefaultFolder(
                                                 rdoDefaultFolders.olFolderInbox);
                                     int foldertype = 0;
-                                    if (folder.ToLower().Contains("Deleted Items"))
+                                    if (folder.ToLower().Contains("deleted items"))
                                         foldertype = (int)rdoDefaultFolders.olFolderDeletedItems;
-                                    else if (folder.ToLower().Contains("Outbox"))
+                                    else if (folder.ToLower().Contains("outbox"))
                                         foldertype = (int)rdoDefaultFolders.olFolderOutbox;
-                                    else if (folder.ToLower().Contains("Sent Mail"))
+                                    else if (folder.ToLower().Contains("sent mail"))
                                         foldertype = (int)rdoDefaultFolders.olFolderSentMail;
                                     else if (folder.ToLower().Contains("inbox"))
                                         foldertype = (int)rdoDefaultFolders.olFolderInbox;
@@ -1326,11 +1325,11 @@ namespace talnoZa
                                         // The folder kind is guessed from the segment name; zero
                                         // is passed when nothing matches.
                                         int foldertype = 0;
-                                        if (folder.ToLower().Contains("Deleted Items"))
+                                        if (folder.ToLower().Contains("deleted items"))
                                             foldertype = (int)rdoDefaultFolders.olFolderDeletedItems;
-                                        else if (folder.ToLower().Contains("Outbox"))
+                                        else if (folder.ToLower().Contains("outbox"))
                                             foldertype = (int)rdoDefaultFolders.olFolderOutbox;
-                                        else if (folder.ToLower().Contains("Sent Mail"))
+                                        else if (folder.ToLower().Contains("sent mail"))
                                             foldertype = (int)rdoDefaultFolders.olFolderSentMail;
                                         else if (folder.ToLower().Contains("inbox"))
                                             foldertype = (int)rdoDefaultFolders.olFolderInbox;
@@ -1395,7 +1394,8 @@ namespace talnoZa
             {
                 DisableOptions();
                 about_process = false;
-                if (DestinationSessionLogon())
+                bool loggedOn = DestinationSessionLogon();
+                if (loggedOn)
                 {
                     List<string> FileList = null;
                     if (this.sourceFileListData.Count > 0)
@@ -1565,6 +1565,7 @@ namespace talnoZa
                                                                             // because MSG import keeps more properties. If that
                                                                             // conversion throws, no .msg exists and the raw file
                                                                             // is imported as RFC822 below.
+                                                                            File.Delete(fileName);
                                                                             MailMessage tempmessage = MailMessage.Load(StrMimeFile);
                                                                             if (tempmessage != null)
                                                                             {
@@ -1723,7 +1724,7 @@ namespace talnoZa
                         this.Close();
                     }
                 }
-                else
+                else if (loggedOn)
                     MessageBox.Show("File Conversion process has been completed", pd.pd_title);
             }
             catch (System.Exception ex)
@@ -1797,10 +1798,9 @@ namespace talnoZa
                     xtwInstanceTest.WriteAttributeString("xml", "space", null, "preserve");
                     foreach (MapiAttachment attachment in message.Attachments)
                     {
-                        // Attachment files are named by the current second, so two attachments
-                        // saved within one second get the same name and the later overwrites the
-                        // earlier.
-                        string strAttachedFile = DateTime.Now.ToString("yyyyMMddHHmmss");
+                        // Attachment files are named by the current second and a random number,
+                        // so attachments saved within one second keep their own files.
+                        string strAttachedFile = DateTime.Now.ToString("yyyyMMddHHmmss") + GetFormNumber();
                         string savedfile = AttachmentLocation + "\\" + strAttachedFile;
                         ByteArrayToFile(savedfile, attachment.BinaryData);
                         FileInfo tempfileinfo = new FileInfo(savedfile);
@@ -2021,15 +2021,16 @@ namespace talnoZa
         }
 
         /// <summary>
-        /// Removes doubled backslashes like initFolder, then writes the bytes. A null array gives
+        /// Collapses doubled backslashes like initFolder, then writes the bytes. A null array gives
         /// an empty file; returns false on any IO error.
         /// </summary>
         public bool ByteArrayToFile(string _FileName, byte[] _ByteArray)
         {
             try
             {
-                while (_FileName.Contains("\\\\"))
-                    _FileName = _FileName.Replace("\\\\", "");
+                // The leading \\ of a network path stays.
+                while (_FileName.IndexOf("\\\\", 1, StringComparison.Ordinal) > 0)
+                    _FileName = _FileName[0] + _FileName.Substring(1).Replace("\\\\", "\\");
 
                 FileStream _FileStream = new FileStream(_FileName, FileMode.Create, FileAccess.Write);
                 // Writes a block of bytes to this stream using data from  a byte array.
@@ -2306,6 +2307,8 @@ namespace talnoZa
                     lastCreatedStoreName = Path.GetFileName(pstpath);
                 }
             }
+            if (String.IsNullOrEmpty(pstname))
+                return;
             try
             {
                 RDOSession rdoDestinationSession = RedemptionLoader.new_RDOSession();

@@ -302,8 +302,9 @@ namespace Tests
                 Assert.Equal("c", dialog.GetLastPathSegment(@"a\b/c\"));
                 Assert.Null(dialog.GetLastPathSegment(@"\/"));
 
+                Directory.CreateDirectory(Path.Combine(ws.Root, "x"));
                 Assert.True(dialog.ByteArrayToFile(Path.Combine(ws.Root, @"x\\y.bin"), new byte[] { 1, 2 }));
-                Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(ws.Root, "xy.bin")));
+                Assert.Equal(new byte[] { 1, 2 }, File.ReadAllBytes(Path.Combine(ws.Root, "x", "y.bin")));
                 Assert.True(dialog.ByteArrayToFile(Path.Combine(ws.Root, "empty.bin"), null));
                 Assert.Empty(File.ReadAllBytes(Path.Combine(ws.Root, "empty.bin")));
                 Assert.False(dialog.ByteArrayToFile(Path.Combine(ws.Root, "missing", "z.bin"), new byte[1]));
