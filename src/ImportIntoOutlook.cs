@@ -701,14 +701,14 @@ namespace talnoZa
                     {
                         try
                         {
-                            AddressList AddresssList = MimeEntities[j].From;
-                            for (int y = 0; y < AddresssList.Count; y++)
+                            AddressList addressList = MimeEntities[j].From;
+                            for (int y = 0; y < addressList.Count; y++)
                             {
-                                if (AddresssList[y] != null)
+                                if (addressList[y] != null)
                                 {
                                     try
                                     {
-                                        MailboxAddress tempMailboxAddress = (MailboxAddress)AddresssList[y];
+                                        MailboxAddress tempMailboxAddress = (MailboxAddress)addressList[y];
                                         if (tempMailboxAddress != null)
                                         {
                                             msg.SenderName = removeChar(tempMailboxAddress.DisplayName);
@@ -734,14 +734,14 @@ namespace talnoZa
                     {
                         try
                         {
-                            AddressList AddresssList = MimeEntities[j].Cc;
-                            for (int y = 0; y < AddresssList.Count; y++)
+                            AddressList addressList = MimeEntities[j].Cc;
+                            for (int y = 0; y < addressList.Count; y++)
                             {
-                                if (AddresssList[y] != null)
+                                if (addressList[y] != null)
                                 {
                                     try
                                     {
-                                        MailboxAddress tempMailboxAddress = (MailboxAddress)AddresssList[y];
+                                        MailboxAddress tempMailboxAddress = (MailboxAddress)addressList[y];
                                         if (tempMailboxAddress != null)
                                         {
                                             msg.Recipients.Add(removeChar(tempMailboxAddress.EmailAddress), removeChar(tempMailboxAddress.DisplayName),MapiRecipientType.MAPI_CC);
@@ -763,14 +763,14 @@ namespace talnoZa
                     {
                         try
                         {
-                            AddressList AddresssList = MimeEntities[j].Bcc;
-                            for (int y = 0; y < AddresssList.Count; y++)
+                            AddressList addressList = MimeEntities[j].Bcc;
+                            for (int y = 0; y < addressList.Count; y++)
                             {
-                                if (AddresssList[y] != null)
+                                if (addressList[y] != null)
                                 {
                                     try
                                     {
-                                        MailboxAddress tempMailboxAddress = (MailboxAddress)AddresssList[y];
+                                        MailboxAddress tempMailboxAddress = (MailboxAddress)addressList[y];
                                         if (tempMailboxAddress != null)
                                         {
                                             msg.Recipients.Add(removeChar(tempMailboxAddress.EmailAddress), removeChar(tempMailboxAddress.DisplayName), MapiRecipientType.MAPI_BCC);
@@ -792,14 +792,14 @@ namespace talnoZa
                     {
                         try
                         {
-                            AddressList AddresssList = MimeEntities[j].To;
-                            for (int y = 0; y < AddresssList.Count; y++)
+                            AddressList addressList = MimeEntities[j].To;
+                            for (int y = 0; y < addressList.Count; y++)
                             {
-                                if (AddresssList[y] != null)
+                                if (addressList[y] != null)
                                 {
                                     try
                                     {
-                                        MailboxAddress tempMailboxAddress = (MailboxAddress)AddresssList[y];
+                                        MailboxAddress tempMailboxAddress = (MailboxAddress)addressList[y];
                                         if (tempMailboxAddress != null)
                                         {
                                             msg.Recipients.Add(tempMailboxAddress.EmailAddress, removeChar(tempMailboxAddress.DisplayName), MapiRecipientType.MAPI_TO);
@@ -908,10 +908,10 @@ namespace talnoZa
                         }
                         else
                         {
-                            int entitieslenght = tempmime.MimeEntities.Length;
-                            if (entitieslenght > 0)
+                            int entitiesLength = tempmime.MimeEntities.Length;
+                            if (entitiesLength > 0)
                             {
-                                for (int i = 0; i < entitieslenght; i++)
+                                for (int i = 0; i < entitiesLength; i++)
                                 {
                                     MimeEntity mimeentity = tempmime.MimeEntities[i];
                                     if (mimeentity.Data != null)
@@ -1767,7 +1767,7 @@ namespace talnoZa
         /// Writes a single-message XML file in the layout used for OLM exports. Most flags are
         /// fixed at "0". IsRead and FlagStatus are "1" only when Flags equals MSGFLAG_READ exactly.
         /// </summary>
-        private void CreateOLMMessageXML(string xmlpath, MapiMessage message, string AttachmentLocation, string tempsetinationPath)
+        private void CreateOLMMessageXML(string xmlpath, MapiMessage message, string AttachmentLocation, string tempDestinationPath)
         {
             if (message != null)
             {
@@ -1809,7 +1809,7 @@ namespace talnoZa
 
                         // The URL is made relative by removing the destination root; a leading
                         // "\Local" becomes "Local".
-                        string urlpath = savedfile.Replace(tempsetinationPath, "");
+                        string urlpath = savedfile.Replace(tempDestinationPath, "");
                         urlpath = urlpath.Replace("\\Local", "Local");
                         xtwInstanceTest.WriteStartElement("messageAttachment");
                         xtwInstanceTest.WriteAttributeString("xml", "space", null, "preserve");
@@ -2007,7 +2007,7 @@ namespace talnoZa
             return result;
         }
 
-        private int CountLenght(string str)
+        private int CountLength(string str)
         {
             int len = 0;
             try
@@ -2157,15 +2157,15 @@ namespace talnoZa
                                                 {
                                                     var temp_sourceFolder = tempfl.FolderName;
                                                     temp_sourceFolder = temp_sourceFolder.Split('\\').LastOrDefault();
-                                                    string tempdestino_folder = temp_sourceFolder;
-                                                    tempdestino_folder = tempdestino_folder.Replace("$", "");
-                                                    tempdestino_folder = tempdestino_folder.Replace("{", "");
-                                                    tempdestino_folder = tempdestino_folder.Replace("}", "");
-                                                    tempdestino_folder = tempdestino_folder.Replace("(", "");
-                                                    tempdestino_folder = tempdestino_folder.Replace(")", "");
+                                                    string tempdestination_folder = temp_sourceFolder;
+                                                    tempdestination_folder = tempdestination_folder.Replace("$", "");
+                                                    tempdestination_folder = tempdestination_folder.Replace("{", "");
+                                                    tempdestination_folder = tempdestination_folder.Replace("}", "");
+                                                    tempdestination_folder = tempdestination_folder.Replace("(", "");
+                                                    tempdestination_folder = tempdestination_folder.Replace(")", "");
                                                     MappingFolderReplace td = new MappingFolderReplace();
                                                     td.source_folder = temp_sourceFolder;
-                                                    td.destination_folder = tempdestino_folder;
+                                                    td.destination_folder = tempdestination_folder;
                                                     this._mappingFolders.Add(td);
                                                 }
                                             }
@@ -2180,21 +2180,21 @@ namespace talnoZa
 
                     }
 
-                    vsoftware_comman_api.FolderMappingReplace uploadMSGFiles = new vsoftware_comman_api.FolderMappingReplace();
-                    uploadMSGFiles._mappingFolders = this._mappingFolders;
-                    uploadMSGFiles.MappingPath = this.MappingPath;
-                    uploadMSGFiles.StartPosition = FormStartPosition.CenterParent;
-                    uploadMSGFiles.FormClosed += (_, arg) =>
+                    vsoftware_comman_api.FolderMappingReplace folderMappingDialog = new vsoftware_comman_api.FolderMappingReplace();
+                    folderMappingDialog._mappingFolders = this._mappingFolders;
+                    folderMappingDialog.MappingPath = this.MappingPath;
+                    folderMappingDialog.StartPosition = FormStartPosition.CenterParent;
+                    folderMappingDialog.FormClosed += (_, arg) =>
                     {
                         try
                         {
-                            this._mappingFolders = uploadMSGFiles._mappingFolders;
+                            this._mappingFolders = folderMappingDialog._mappingFolders;
                         }
                         catch
                         { }
                     };
 
-                    uploadMSGFiles.ShowDialog();
+                    folderMappingDialog.ShowDialog();
                 }
             }
         }
