@@ -821,7 +821,6 @@ namespace talnoZa
                         msg.Subject = MimeEntities[j].Subject;
                 }
                 // Delivery and submit times both take the top-level Date header.
-                DateTime dateTime = tempmime.MainEntity.Date;
                 msg.DeliveryTime = tempmime.MainEntity.Date;
                 msg.ClientSubmitTime = tempmime.MainEntity.Date;
             }
@@ -1149,7 +1148,7 @@ namespace talnoZa
                             try
                             {
                                 tempRDOSubFolder = null;
-                               tempRDOSubFolder = destinationOutlookSession.GetFolderFromPath(deststorePath) as RDOFolder;
+                               tempRDOSubFolder = destinationOutlookSession.GetFolderFromPath(deststorePath);
                             }
                             catch (System.Exception)
                             {
@@ -1533,8 +1532,7 @@ namespace talnoZa
 
                                                                 foreach (string StrMimeFile in FileList)
                                                                 {
-                                                                    var temp = count;
-                                                                    count = temp + 1;
+                                                                    count++;
                                                                     totalProcessing += 1;
                                                                     if (cancel_process)
                                                                         break;
@@ -2260,7 +2258,7 @@ namespace talnoZa
             FolderBrowserDialog FD = new FolderBrowserDialog();
             if (FD.ShowDialog() == DialogResult.OK)
             {
-                destinationPath = FD.SelectedPath.ToString();
+                destinationPath = FD.SelectedPath;
                 if (destinationPath != "")
                 {
                     string pstname = "Outlook-Data-File" + GetFormNumber() + ".pst";
@@ -2297,7 +2295,7 @@ namespace talnoZa
             FolderBrowserDialog FD = new FolderBrowserDialog();
             if (FD.ShowDialog() == DialogResult.OK)
             {
-                destinationPath = FD.SelectedPath.ToString();
+                destinationPath = FD.SelectedPath;
                 if (destinationPath != "")
                 {
                     pstname = "Outlook-Data-File" + GetFormNumber();
